@@ -1,0 +1,8 @@
+namespace BelleNix.Client.Model.Logs
+{
+    public enum LogOperationType
+    {
+        Dashboard,
+        TeamDashboard
+    }
+}
