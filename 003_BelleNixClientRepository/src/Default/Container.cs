@@ -33,9 +33,8 @@ namespace Default
         {
             this.ResolveName = new global::System.Func<global::System.Type, string>(this.ResolveNameFromType);
             this.Format.UseJson();
-            // Requests go through HttpClient transport. The httpClient argument is not stored or
-            // used here, so this context builds its own requests from serviceRoot.
-            this.HttpRequestTransportMode = Microsoft.OData.Client.HttpRequestTransportMode.HttpClient;
+            // The httpClient argument is not stored or used here, so this context builds its own
+            // requests from serviceRoot.
             // Set after UseJson, unlike the first constructor. Both settings are in place before
             // any query runs, so the order does not matter here.
             this.Format.LoadServiceModel = GeneratedEdmModel.GetInstance;

@@ -1,0 +1,10 @@
+namespace BelleNix.Client.Model.Authorization
+{
+    public class SignUpModel
+    {
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Email { get; set; }
+        public string Password { get; set; }
+    }
+}

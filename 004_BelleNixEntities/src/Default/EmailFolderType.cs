@@ -1,0 +1,8 @@
+namespace Default
+{
+    public enum EmailFolderType
+    {
+        Inbox = 0,
+        Sent = 1
+    }
+}
