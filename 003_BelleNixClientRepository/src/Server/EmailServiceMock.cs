@@ -35,6 +35,7 @@ namespace BelleNix.Client.Repository.Server
             CreateEmailThread1();
             CreateEmailThread2();
             CreateEmailThread3();
+            _context.ForEach(email => email.UserId = 1);
         }
 
         private void CreateEmailThread3()
