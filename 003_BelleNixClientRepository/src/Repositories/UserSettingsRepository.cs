@@ -25,9 +25,7 @@ namespace BelleNix.Client.Repository.Repositories
 
         public async Task<bool> UpdateUserSettings(UserSettings settings)
         {
-            await _subscriptionService.UpdateUserSettings(settings);
-            // Always true; a failure can only come through as an exception from the service.
-            return true;
+            return await _subscriptionService.UpdateUserSettings(settings);
         }
     }
 }
