@@ -43,13 +43,14 @@ var session = new SessionContext(new List<Claim>
     new Claim("SubscriptionCreatedDate", subscription.CreatedDate.ToString("yyyy-MM-dd HH:mm:ss")),
 });
 
-string domain = email.Split('@')[1];
+// Two colleagues whose addresses come from the user's own, so they never equal it.
+string assistant = email.Replace("@", ".assistant@"), manager = email.Replace("@", ".manager@");
 var now = DateTimeOffset.Now;
 var emails = new EmailRepository(new EmailService(session), session);
 var samples = new[]
 {
-    new EmailMetadata { EmailId = "example-1", ThreadId = "1", From = $"ann@{domain}", To = email, Date = now.AddHours(-5), FolderType = Default.EmailFolderType.Inbox },
-    new EmailMetadata { EmailId = "example-2", ThreadId = "1", From = email, To = $"ann@{domain}", CC = $"bob@{domain};{email}", Date = now.AddHours(-4), FolderType = Default.EmailFolderType.Sent },
+    new EmailMetadata { EmailId = "example-1", ThreadId = "1", From = assistant, To = email, Date = now.AddHours(-5), FolderType = Default.EmailFolderType.Inbox },
+    new EmailMetadata { EmailId = "example-2", ThreadId = "1", From = email, To = assistant, CC = $"{manager};{email}", Date = now.AddHours(-4), FolderType = Default.EmailFolderType.Sent },
     new EmailMetadata { EmailId = "example-3", ThreadId = "2", From = email, To = email, Date = now.AddHours(-1), FolderType = Default.EmailFolderType.Sent },
 };
 foreach (var sample in samples)
