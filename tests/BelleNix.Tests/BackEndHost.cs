@@ -5,6 +5,7 @@ using BelleNix.Client.Repository.Server.Login;
 using BelleNix.Client.Repository.Server.Subscription;
 using BelleNix.Stubs.BackEnd;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Linq;
@@ -34,6 +35,22 @@ namespace BelleNix.Tests
         public async Task DisposeAsync()
         {
             await _app.DisposeAsync();
+        }
+
+        /// <summary>
+        /// Starts a server on a free loopback port that answers every request with this status
+        /// and body, as a server in error does.
+        /// </summary>
+        public static async Task<WebApplication> Answering(int status, string body)
+        {
+            var app = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning" });
+            app.Run(context =>
+            {
+                context.Response.StatusCode = status;
+                return context.Response.WriteAsync(body);
+            });
+            await app.StartAsync();
+            return app;
         }
 
         public static string NewEmail()

@@ -56,6 +56,10 @@ namespace BelleNix.Tests
             Assert.True(await login.SignUp(new Client.Model.Authorization.SignUpModel { FirstName = "Bo", LastName = "Ek", Email = email, Password = "right" }));
             Assert.False(string.IsNullOrWhiteSpace(await login.Login(email, "right")));
             Assert.Null(await login.Login(email, "wrong"));
+            Assert.False(await login.SignUp(new Client.Model.Authorization.SignUpModel { FirstName = "Bo", LastName = "Ek", Email = email, Password = "other" }));
+
+            await using var notFound = await BackEndHost.Answering(404, "Not Found");
+            Assert.Null(await new LoginService(notFound.Urls.First()).Login(email, "right"));
         }
 
         [Fact]
@@ -140,6 +144,11 @@ namespace BelleNix.Tests
 
             Assert.True(await teams.RemoveTeamMember(inactive.Id));
             Assert.Null(await teams.GetTeamMember(inactive.Id));
+
+            string refused = BackEndHost.NewEmail();
+            var stale = new SessionContext(SessionContextTests.LoginClaims(session.CurrentMailBoxEmail, "stale-token", _host.Url, session.CurrentUserId, "Trialing"));
+            Assert.False(await new UserTeamsService(stale).AddTeamMember(new UserTeamExtended { Email = refused, Status = 2, TeamId = 4 }));
+            Assert.False(_host.Store.Invitations.ContainsKey(refused));
         }
 
         [Fact]
@@ -182,6 +191,9 @@ namespace BelleNix.Tests
 
             var stale = new UserSettingsRepository(new UserSettingsService(_host.Url, "stale-token"));
             Assert.False(await stale.UpdateUserSettings(settings));
+
+            await using var failing = await BackEndHost.Answering(500, "{\"message\":\"An error has occurred.\"}");
+            Assert.Null(await new UserSettingsRepository(new UserSettingsService(failing.Urls.First(), session.AuthToken)).GetUserSettings());
         }
 
         [Fact]
@@ -196,6 +208,12 @@ namespace BelleNix.Tests
             Assert.Equal(session.CurrentUserId, Assert.Single(users).Id);
             var email = Assert.Single(await container.Emails.ExecuteAsync());
             Assert.Equal(("c1", Default.EmailFolderType.Sent), (email.EmailId, email.FolderType));
+
+            var signedIn = new HttpClient();
+            signedIn.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", session.AuthToken);
+            var withClient = new Default.Container(new Uri(_host.Url + "/odata/"), signedIn);
+            Assert.Equal("c1", Assert.Single(await withClient.Emails.ExecuteAsync()).EmailId);
+            Assert.Equal(session.CurrentUserId, Assert.Single(await ((DataServiceQuery<User>)withClient.Users.Where(u => u.Email == session.CurrentMailBoxEmail)).ExecuteAsync()).Id);
 
             var model = await Default.Container.GetServiceModelAsync(new HttpClient { BaseAddress = new Uri(_host.Url + "/odata/") });
             Assert.NotNull(model.EntityContainer.FindEntitySet("Emails"));

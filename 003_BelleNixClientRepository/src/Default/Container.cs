@@ -33,11 +33,29 @@ namespace Default
         {
             this.ResolveName = new global::System.Func<global::System.Type, string>(this.ResolveNameFromType);
             this.Format.UseJson();
-            // The httpClient argument is not stored or used here, so this context builds its own
-            // requests from serviceRoot.
+            // Every request goes out through the httpClient given, with its headers and handlers.
+            this.HttpClientFactory = new SuppliedHttpClientFactory(httpClient);
             // Set after UseJson, unlike the first constructor. Both settings are in place before
             // any query runs, so the order does not matter here.
             this.Format.LoadServiceModel = GeneratedEdmModel.GetInstance;
+        }
+
+        /// <summary>
+        /// Hands out the one HttpClient that the caller gave the Container.
+        /// </summary>
+        private sealed class SuppliedHttpClientFactory : global::System.Net.Http.IHttpClientFactory
+        {
+            private readonly global::System.Net.Http.HttpClient _httpClient;
+
+            public SuppliedHttpClientFactory(global::System.Net.Http.HttpClient httpClient)
+            {
+                this._httpClient = httpClient;
+            }
+
+            public global::System.Net.Http.HttpClient CreateClient(string name)
+            {
+                return this._httpClient;
+            }
         }
 
         /// <summary>

@@ -41,16 +41,16 @@ namespace BelleNix.Client.Repository.Server
             };
             var content = new StringContent(JsonConvert.SerializeObject(userTeamObj), System.Text.Encoding.UTF8, "application/json");
 
-            // The response is not checked, so the invitation below is still generated even if this
-            // post fails.
+            // A rejected post ends here, so no invitation is generated for it.
             HttpResponseMessage response = await _httpClient.PostAsync(_oDataUrl, content);
+            if (!response.IsSuccessStatusCode)
+            {
+                return false;
+            }
 
             // The full extended member, with the UserId resolved above, is what gets sent when the
             // invite is generated.
-            await GenerateInvitationCode(teamMember);
-
-
-            return true;
+            return await GenerateInvitationCode(teamMember);
         }
 
         private async Task<bool> GenerateInvitationCode(UserTeamExtended teamMember)
@@ -61,7 +61,7 @@ namespace BelleNix.Client.Repository.Server
             // _oDataUrl.
             HttpResponseMessage response = await _httpClient.PostAsync("Invitation/GenerateInvite", content);
 
-            return true;
+            return response.IsSuccessStatusCode;
         }
 
         public async Task<List<UserTeam>> GetAllTeamMembers()
@@ -123,11 +123,11 @@ namespace BelleNix.Client.Repository.Server
             userTeam = await GetTeamMember(id);
 
             // This deletes by key (/odata/UserTeams(id)). The lookup above does not change what is
-            // deleted, and the result is always true.
+            // deleted; the result tells whether the server deleted it.
             string requestUrl = SetIndividualEntity(id.ToString());
             HttpResponseMessage response = await _httpClient.DeleteAsync(requestUrl);
 
-            return true;
+            return response.IsSuccessStatusCode;
         }
 
         private async Task<User> GetUserByEmail(string email)

@@ -35,9 +35,8 @@ namespace BelleNix.Client.Repository.Server.Login
 
             var response = await _requestClient.PostAsync("/authenticate", content);
 
-            // Only a 500 response is treated as failure here; other error codes fall through to
-            // the body checks.
-            if (response.StatusCode == HttpStatusCode.InternalServerError)
+            // Any error status is a failure, so an error body is never taken as the token.
+            if (!response.IsSuccessStatusCode)
             {
                 return null;
             }
@@ -64,8 +63,7 @@ namespace BelleNix.Client.Repository.Server.Login
             var content = new StringContent(JsonConvert.SerializeObject(signUpModel), Encoding.UTF8, "application/json");
 
             var response = await _requestClient.PostAsync("/SignUp", content);
-            // The response is ignored, so this returns true whatever the server answers.
-            return true;
+            return response.IsSuccessStatusCode;
         }
     }
 }

@@ -38,9 +38,12 @@ namespace BelleNix.Client.Repository.Server.UserSettings
             //Adding authentication token to the request header
             _requestClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _authToken);
 
-            // The status code is not checked here, so an error response body is still handed to
-            // the deserializer.
+            // An error status gives null; its body is not read as settings.
             var httpResponseMessage = await _requestClient.GetAsync(@"/UserSettings/GetUserSettings");
+            if (!httpResponseMessage.IsSuccessStatusCode)
+            {
+                return null;
+            }
 
             string jsonString = await httpResponseMessage.Content.ReadAsStringAsync();
 
