@@ -95,9 +95,9 @@ namespace BelleNix.Client.Repository.Repositories
                 if (clientEmail.FolderType == OutlookMailFolderType.Sent)
                 {
                     // The mailbox owner is removed from their own sent mail; a message sent only
-                    // to yourself is then skipped.
+                    // to yourself is then skipped, one with others in CC is kept.
                     clientEmail.To.RemoveAll(em => em.Equals(_sessionContext.CurrentMailBoxEmail, StringComparison.InvariantCultureIgnoreCase));
-                    if (!clientEmail.To.Any())
+                    if (!clientEmail.To.Any() && clientEmail.CC.All(em => string.IsNullOrWhiteSpace(em) || em.Equals(_sessionContext.CurrentMailBoxEmail, StringComparison.InvariantCultureIgnoreCase)))
                         continue;
                     clientEmail.CC.RemoveAll(em => em.Equals(_sessionContext.CurrentMailBoxEmail, StringComparison.InvariantCultureIgnoreCase));
                 }

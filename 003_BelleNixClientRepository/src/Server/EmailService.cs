@@ -58,9 +58,8 @@ namespace BelleNix.Client.Repository.Server
         public async Task AddEmail(EmailMetadata emailMetadata)
         {
             var stringContent = new StringContent(JsonConvert.SerializeObject(emailMetadata), UnicodeEncoding.UTF8, "application/json");
-            // The response is not checked, so a rejected upload finishes without any error being
-            // reported to the caller.
-            await _httpClient.PostAsync(_oDataUrl, stringContent);
+            // A rejected upload throws HttpRequestException, so the caller learns of it.
+            (await _httpClient.PostAsync(_oDataUrl, stringContent)).EnsureSuccessStatusCode();
         }
     }
 }

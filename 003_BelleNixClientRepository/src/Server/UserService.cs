@@ -73,11 +73,9 @@ namespace BelleNix.Client.Repository.Server
 
             var request = new HttpRequestMessage(new HttpMethod("PATCH"), _oDataUrl + $"({userId})");
             request.Content = content;
-            await _httpClient.SendAsync(request);
+            var response = await _httpClient.SendAsync(request);
 
-            // The response status is never checked, so this always returns true once the send has
-            // completed.
-            return true;
+            return response.IsSuccessStatusCode;
         }
 
         public async Task<bool> UpdateUserLastSyncSent(int userId, DateTimeOffset date)
@@ -97,8 +95,8 @@ namespace BelleNix.Client.Repository.Server
             var request = new HttpRequestMessage(HttpMethod.Put, _oDataUrl);
             request.Content = content;
             // The update is posted to the UpdateUser action; the PUT request built above is never
-            // sent.
-            await _httpClient.PostAsync(_oDataUrl+"/UpdateUser", content);
+            // sent. A rejected update throws HttpRequestException.
+            (await _httpClient.PostAsync(_oDataUrl+"/UpdateUser", content)).EnsureSuccessStatusCode();
         }
 
         public async Task<List<User>> GetUsersBasedOnFilter(string userFilters)
