@@ -1,7 +1,6 @@
 using BelleNix.Client.Model.Authorization;
 using BelleNix.Client.Repository.Server.Base;
 using Newtonsoft.Json;
-using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
