@@ -11,21 +11,21 @@ namespace BelleNix.Client.Repository.Repositories
     /// </summary>
     public class UserSettingsRepository : IUserSettingsRepository
     {
-        private UserSettingsService _subscriptionService;
+        private UserSettingsService _userSettingsService;
 
-        public UserSettingsRepository(UserSettingsService subscriptionService)
+        public UserSettingsRepository(UserSettingsService userSettingsService)
         {
-            _subscriptionService = subscriptionService;
+            _userSettingsService = userSettingsService;
         }
 
         public async Task<UserSettings> GetUserSettings()
         {
-            return await _subscriptionService.GetUserSettings();
+            return await _userSettingsService.GetUserSettings();
         }
 
         public async Task<bool> UpdateUserSettings(UserSettings settings)
         {
-            return await _subscriptionService.UpdateUserSettings(settings);
+            return await _userSettingsService.UpdateUserSettings(settings);
         }
     }
 }
