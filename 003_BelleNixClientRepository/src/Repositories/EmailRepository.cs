@@ -75,17 +75,14 @@ namespace BelleNix.Client.Repository.Repositories
             _context.Clear();
 
 
-            foreach (var emailMetadata in emails)
+            foreach (var serverEmail in emails)
             {
-                Entities.Customers.EmailMetadata serverEmail = emailMetadata;
-
-
                 EmailEx clientEmail = new EmailEx
                 {
                     CC = (serverEmail.CC != null) ? new List<string>(serverEmail.CC.Split(new char[] { ';' })) : new List<string>(),
                     Date = serverEmail.Date.DateTime.AddMinutes(_sessionContext.TimeZoneOffset),
                     EntryId = serverEmail.EmailId,
-                    FolderType = serverEmail.FolderType == 0 ? 0 : OutlookMailFolderType.Sent,
+                    FolderType = serverEmail.FolderType == Default.EmailFolderType.Inbox ? OutlookMailFolderType.Inbox : OutlookMailFolderType.Sent,
                     From = serverEmail.From,
                     ThreadId = serverEmail.ThreadId,
                     To = new List<string>(serverEmail.To.Split(new char[] { ';' })),
