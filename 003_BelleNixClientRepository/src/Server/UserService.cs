@@ -92,10 +92,8 @@ namespace BelleNix.Client.Repository.Server
         public async Task UpdateUser(User user)
         {
             var content = new StringContent(JsonConvert.SerializeObject(user), System.Text.Encoding.UTF8, "application/json");
-            var request = new HttpRequestMessage(HttpMethod.Put, _oDataUrl);
-            request.Content = content;
-            // The update is posted to the UpdateUser action; the PUT request built above is never
-            // sent. A rejected update throws HttpRequestException.
+            // The update is posted to the UpdateUser action. A rejected update throws
+            // HttpRequestException.
             (await _httpClient.PostAsync(_oDataUrl+"/UpdateUser", content)).EnsureSuccessStatusCode();
         }
 

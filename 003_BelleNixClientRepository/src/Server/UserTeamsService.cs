@@ -118,9 +118,7 @@ namespace BelleNix.Client.Repository.Server
 
         public async Task<bool> RemoveTeamMember(int id)
         {
-            UserTeam userTeam;
-
-            userTeam = await GetTeamMember(id);
+            await GetTeamMember(id);
 
             // This deletes by key (/odata/UserTeams(id)). The lookup above does not change what is
             // deleted; the result tells whether the server deleted it.
