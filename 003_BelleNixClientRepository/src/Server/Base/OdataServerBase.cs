@@ -77,8 +77,8 @@ namespace BelleNix.Client.Repository.Server.Base
         protected string AddFilterToUrl(string url, string filterStatement)
         {
             // Adds with & when a query already exists, so calls can be chained, e.g.
-            // "/odata/UserTeams?$expand=User&$filter=Status%20in%20(1)".
-            url += url.Contains("?") ? "&" + $"$filter=" : "?" + "$filter=";
+            // "/odata/UserTeams?$expand=User&$filter=Status+in+(1)".
+            url += url.Contains("?") ? "&$filter=" : "?$filter=";
             // Only the expression is URL-encoded; the $filter= key is added as it is.
             url += WebUtility.UrlEncode(filterStatement);
 
@@ -88,7 +88,7 @@ namespace BelleNix.Client.Repository.Server.Base
 
         protected string ExpandQuery(string url, string expand)
         {
-            url += url.Contains("?") ? "&" + $"$expand=" : "?" + "$expand=";
+            url += url.Contains("?") ? "&$expand=" : "?$expand=";
             url += WebUtility.UrlEncode(expand);
 
             return url;
