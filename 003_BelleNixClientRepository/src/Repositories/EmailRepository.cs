@@ -94,9 +94,9 @@ namespace BelleNix.Client.Repository.Repositories
                     // The mailbox owner is removed from their own sent mail; a message sent only
                     // to yourself is then skipped, one with others in CC is kept.
                     clientEmail.To.RemoveAll(em => em.Equals(_sessionContext.CurrentMailBoxEmail, StringComparison.InvariantCultureIgnoreCase));
-                    if (!clientEmail.To.Any() && clientEmail.CC.All(em => string.IsNullOrWhiteSpace(em) || em.Equals(_sessionContext.CurrentMailBoxEmail, StringComparison.InvariantCultureIgnoreCase)))
-                        continue;
                     clientEmail.CC.RemoveAll(em => em.Equals(_sessionContext.CurrentMailBoxEmail, StringComparison.InvariantCultureIgnoreCase));
+                    if (!clientEmail.To.Any() && clientEmail.CC.All(string.IsNullOrWhiteSpace))
+                        continue;
                 }
 
                 // Inbox mail that the owner sent to themselves is left out; everything else is
